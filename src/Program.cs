@@ -7,8 +7,10 @@ await Run(args);
 
 static async Task Run(string[] args)
 {
-    const string Certificate = "https://api.installer.example/downloads/windows/Dalvetia.Windows.cer";
-    const string AppInstaller = "https://api.installer.example/downloads/windows/Dalvetia.Windows.appinstaller";
+    // O primeiro argumento, quando dado, substitui o endereço do servidor de downloads.
+    var server = args.Length > 0 ? args[0] : "https://api.installer.example";
+    var Certificate = server + "/downloads/windows/Dalvetia.Windows.cer";
+    var AppInstaller = server + "/downloads/windows/Dalvetia.Windows.appinstaller";
 
     var installerFile = Path.Combine(Path.GetTempPath(), "Dalvetia.Windows.appinstaller");
     var certificateFile = Path.Combine(Path.GetTempPath(), "Dalvetia.Windows.cer");
